@@ -1,0 +1,13 @@
+using System.Collections.Concurrent;
+
+namespace Mirovel.Common
+{
+    public interface IGetuiServerApi
+    {
+
+
+        void PushMessage_all_alias(string title, string text, string content, string alias);
+        void PushMessageTask();
+        void BindAlias(string alias, string clientId);
+    }
+}
