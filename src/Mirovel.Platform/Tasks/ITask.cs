@@ -1,0 +1,7 @@
+namespace Mirovel.Tasks
+{
+    public interface ITask
+    {
+        void Execute(TaskDetail taskDetail);
+    }
+}

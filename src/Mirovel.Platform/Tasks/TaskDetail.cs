@@ -1,0 +1,6 @@
+namespace Mirovel.Tasks
+{
+    public class TaskDetail
+    {
+    }
+}
