@@ -13,6 +13,9 @@ namespace com.igetui.api.openservice
     {
         static ConcurrentDictionary<string, string> clientIds = new ConcurrentDictionary<string, string>();
 
+        // 只由测试设置：接下来这么多次推送请求失败，如同服务不可达
+        public static int FailingRequests;
+
         public IGtPush(string host, string appKey, string masterSecret)
         {
         }
@@ -30,6 +33,11 @@ namespace com.igetui.api.openservice
 
         public string pushMessageToSingle(SingleMessage message, Target target, string requestId)
         {
+            if (FailingRequests > 0)
+            {
+                FailingRequests--;
+                throw new RequestException();
+            }
             string clientId;
             clientIds.TryGetValue(target.appId + "/" + target.alias, out clientId);
             string status = clientId != null ? "sent" : message.IsOffline ? "held offline" : "no client";

@@ -5,7 +5,9 @@ using System.Text.RegularExpressions;
 using Mirovel.Common;
 using Mirovel.Tasks;
 using Newtonsoft.Json;
+using com.igetui.api.openservice;
 using com.igetui.api.openservice.igetui.template;
+using com.igetui.api.openservice.payload;
 using Xunit;
 
 namespace Mirovel.Platform.Tests
@@ -42,6 +44,11 @@ namespace Mirovel.Platform.Tests
             string[] aliases = Regex.Matches(output, "\"alias\":\"(\\w+)\"").Select(m => m.Groups[1].Value).ToArray();
             Assert.Equal(new[] { "1", "2" }, aliases);
             Assert.Equal("", Capture(() => new GetuiServerTask().Execute(new TaskDetail())));
+
+            IGtPush.FailingRequests = 2;
+            Console.SetIn(new StringReader("{\"ReceiverId\":3}\n{\"ReceiverId\":4}\n"));
+            output = Capture(() => Assert.Throws<AggregateException>(() => Program.Main(new string[0])));
+            Assert.Contains("\"alias\":\"4\"", output);
         }
 
         [Fact]
@@ -62,7 +69,8 @@ namespace Mirovel.Platform.Tests
 
             GetuiServerApi.TransmissionContent sent = JsonConvert.DeserializeObject<GetuiServerApi.TransmissionContent>(template.TransmissionContent);
             Assert.Equal(("t", "c", "p", "2"), (sent.title, sent.content, sent.payload, template.TransmissionType));
-            Assert.Equal(("t", "c", "p"), (template.APNInfo.AlertMsg.Title, template.APNInfo.AlertMsg.Body, template.APNInfo.CustomMsg["payload"]));
+            DictionaryAlertMsg alertMsg = template.APNInfo.AlertMsg;
+            Assert.Equal(("t", "c", "p", "t", "c"), (alertMsg.Title, alertMsg.Body, template.APNInfo.CustomMsg["payload"], alertMsg.TitleLocKey, alertMsg.LocKey));
         }
     }
 }

@@ -128,11 +128,11 @@ namespace Mirovel.Common
             alertMsg.Title = transmissionContent.title;
             alertMsg.Body = transmissionContent.content;
             alertMsg.ActionLocKey = "ActionLocKey";
-            alertMsg.LocKey = transmissionContent.title;
+            alertMsg.LocKey = transmissionContent.content;
             alertMsg.addLocArg("LocArg");
             alertMsg.LaunchImage = "LaunchImage";
             // iOS8.2以上版本支持
-            alertMsg.TitleLocKey = transmissionContent.content;
+            alertMsg.TitleLocKey = transmissionContent.title;
             alertMsg.addTitleLocArg("TitleLocArg");
 
             payload.AlertMsg = alertMsg;
@@ -148,14 +148,27 @@ namespace Mirovel.Common
         public void PushMessageTask()
         {
             IEnumerable<KvValue> kvValues = kvStore.Pop(KvKeys.Instance().GetuiNotice(), 100);
+            List<Exception> errors = new List<Exception>();
             foreach (KvValue kvValue in kvValues)
             {
                 Notice notice = null;
                 kvValue.TryParse<Notice>(out notice);
 
                 if (notice != null)
-                    this.PushMessage_all_alias(notice.GetuiTitle, notice.GetuiText, JsonConvert.SerializeObject(notice), notice.ReceiverId.ToString());
+                {
+                    // 失败在本批其余通知推完后抛出
+                    try
+                    {
+                        this.PushMessage_all_alias(notice.GetuiTitle, notice.GetuiText, JsonConvert.SerializeObject(notice), notice.ReceiverId.ToString());
+                    }
+                    catch (Exception e)
+                    {
+                        errors.Add(e);
+                    }
+                }
             }
+            if (errors.Count > 0)
+                throw new AggregateException(errors);
         }
 
         public void BindAlias(string alias, string clientId)
