@@ -6,7 +6,7 @@ namespace Mirovel.Common
     {
 
 
-        void PushMessage_all_alias(string title, string text, string content, string alias);
+        void PushMessage_all_alias(string title, string content, string payload, string alias);
         void PushMessageTask();
         void BindAlias(string alias, string clientId);
     }
