@@ -70,10 +70,6 @@ namespace com.igetui.api.openservice.igetui
     }
 }
 
-namespace com.igetui.api.openservice.igetui.task
-{
-}
-
 namespace com.igetui.api.openservice.igetui.template
 {
     public class TransmissionTemplate

@@ -1,12 +1,10 @@
 using Newtonsoft.Json;
 using System;
 using System.Configuration;
-using System.Collections;
 using System.Collections.Generic;
 using com.igetui.api.openservice;
 using com.igetui.api.openservice.igetui;
 using com.igetui.api.openservice.igetui.template;
-using com.igetui.api.openservice.igetui.task;
 using com.igetui.api.openservice.payload;
 
 namespace Mirovel.Common
